@@ -54,6 +54,35 @@ public class BattleHandler : MonoBehaviour
         checkTargets();
     }
 
+    // button of the spawn UI
+    public void StartCombat()
+    {
+        UIonSpawn.SetActive(false);
+        CombatUI.SetActive(true);
+        GameObject.FindGameObjectWithTag("PlayerCombat").GetComponent<PlayerCombat>().combatStarted = true;
+    }
+
+    /// <summary>
+    /// End-turn button: the enemies attack, poison ticks, then the player gets 5 AP, an unlocked
+    /// hand and a full hand of cards.
+    /// </summary>
+    public void EndTurn()
+    {
+        foreach (GameObject enemy in GameObject.FindGameObjectsWithTag("Enemy"))
+        {
+            enemy.GetComponent<CombatEnemy>().StartAttack();
+        }
+        foreach (GameObject rangedEnemy in GameObject.FindGameObjectsWithTag("RangedEnemy"))
+        {
+            rangedEnemy.GetComponent<CombatRangedEnemy>().StartAttack();
+        }
+        PlayerCombat playerCombat = GameObject.FindGameObjectWithTag("PlayerCombat").GetComponent<PlayerCombat>();
+        playerCombat.PeriodicalDmg();
+        playerCombat.actionPoints = 5;
+        playerCombat.blocked = false;
+        GameObject.Find("Hand").GetComponent<DeckHandler>().DrawCards();
+    }
+
     /// <summary>
     /// Runs every frame; battleIsOver makes the end-of-combat steps happen only once.
     /// </summary>

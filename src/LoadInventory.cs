@@ -198,5 +198,38 @@ public class LoadInventory : MonoBehaviour
         statDisplayController.UpdateStatsWithEquipment();
     }
 
+    /// <summary>
+    /// Close button: saves the items and the equipped titles, clears the cards and resumes time.
+    /// </summary>
+    public void SaveItemsAtClose()
+    {
+        eqList = new List<string>();
+        List<Transform> cardHolders = new List<Transform> { backPack };
+        for (int i = 1; i <= 4; i++)
+        {
+            Transform equipSlot = GameObject.Find("Equipped" + i.ToString()).transform;
+            cardHolders.Add(equipSlot);
+            foreach (TextMeshProUGUI text in equipSlot.GetComponentsInChildren<TextMeshProUGUI>())
+            {
+                if (text.name == "Title")
+                {
+                    eqList.Add(text.text);
+                }
+            }
+        }
+        Inventory inventoryToSave = new Inventory { items = items, eqList = eqList };
+        SaveItems.Save(JsonUtility.ToJson(inventoryToSave));
+
+        foreach (Transform cardHolder in cardHolders)
+        {
+            foreach (DragAndDropInventory card in cardHolder.GetComponentsInChildren<DragAndDropInventory>())
+            {
+                Destroy(card.gameObject);
+            }
+        }
+        gameObject.SetActive(false);
+        Time.timeScale = 1;
+    }
+
 
 }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using TMPro;
+using UnityEngine.SceneManagement;
 
 public class ShopManager : MonoBehaviour
 {
@@ -35,6 +36,9 @@ public class ShopManager : MonoBehaviour
     public void LeaveToNextLevel()
     {
         Debug.Log("go to next level");
+        // The next level's exit door needs that level's key.
+        PlayerPrefs.DeleteKey("Key");
+        SceneManager.LoadScene(2);
 
 
 

@@ -20,8 +20,7 @@ public class ShowMap : MonoBehaviour
     }
     public void OnClick(){
         panel.SetActive(true);
-        // Pauses the game while the map shows; resetting timeScale is left to whoever closes the
-        // panel.
+        // Pauses the game while the map shows; CloseMap resumes it.
         Time.timeScale = 0;
 
         // The map is built only on the first click; later clicks just show the panel again.
@@ -35,5 +34,11 @@ public class ShowMap : MonoBehaviour
             map.CreateDungeonMap();
         }
          
+    }
+
+    // close button of the map panel
+    public void CloseMap(){
+        panel.SetActive(false);
+        Time.timeScale = 1;
     }
 }
