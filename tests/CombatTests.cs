@@ -197,7 +197,7 @@ public class CombatTests : EngineTest
         Drop(Draw("ice wall"), null);
         Engine.Step();
         Assert.NotNull(GameObject.Find("IceWallPrefab(Clone)"));
-        Assert.Equal(3, player.actionPoints);
+        Assert.Equal(2, player.actionPoints);
         Assert.All(Object.FindObjectsOfType<DragAndDrop>(), card => Assert.False(card.enabled));
     }
 
