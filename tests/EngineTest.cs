@@ -33,6 +33,14 @@ public abstract class EngineTest : IDisposable
 
     protected static T Add<T>(string name, Component parent = null) where T : Component => Obj(name, parent).AddComponent<T>();
 
+    /// <summary>On an inactive object, so the Inspector's fields can be set before Awake: activate it then.</summary>
+    protected static T Asleep<T>(string name, Component parent = null) where T : Component
+    {
+        var g = Obj(name, parent, typeof(RectTransform));
+        g.SetActive(false);
+        return g.AddComponent<T>();
+    }
+
     /// <summary>A template kept out of the scene, with the named child texts and images.</summary>
     protected static GameObject Prefab(string name, string[] texts = null, string[] images = null)
     {
