@@ -20,10 +20,9 @@ public class StatDisplayController : MonoBehaviour
             GameObject equipSlot = GameObject.Find("Equipped" + i.ToString());
             foreach (TextMeshProUGUI text in equipSlot.GetComponentsInChildren<TextMeshProUGUI>())
             {
-                ShopItem item = LootHandler.Instance.lootCardOptions.FirstOrDefault(option => option.itemName == text.text);
-                if (text.name == "Title" && item != null)
+                if (text.name == "Title")
                 {
-                    equippedItems.Add(item);
+                    equippedItems.AddRange(LootHandler.Instance.lootCardOptions.Where(option => option.itemName == text.text).Take(1));
                 }
             }
         }

@@ -289,7 +289,7 @@ namespace UnityEngine
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         internal static Scene newObjectScene = new Scene(0, null);
         internal static double clock;
-        public static int frameCount { get; private set; }
+        internal static int frameCount;
         /// <summary>Exceptions thrown by scripts that the engine called; the engine logs them and goes on.</summary>
         public static readonly List<Exception> errors = new List<Exception>();
 
@@ -460,14 +460,12 @@ namespace UnityEngine
         {
             for (Type t = type; t != typeof(Object); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (!f.IsNotSerialized && (t.Assembly == typeof(Object).Assembly || f.IsPublic || f.IsDefined(typeof(SerializeField))))
+                    if (!f.IsDefined(typeof(NonSerializedAttribute)) && (t.Assembly == typeof(Object).Assembly || f.IsPublic || f.IsDefined(typeof(SerializeField))))
                         yield return f;
         }
 
         internal static T Clone<T>(T original, Transform parent, Vector3? position) where T : Object
         {
-            if (original is ScriptableObject)
-                return (T)typeof(Object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(original, null);
             GameObject source = GameObjectOf(original);
             var map = new Dictionary<Object, Object>();
             GameObject copy = CopyTree(source, map);

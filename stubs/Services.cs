@@ -53,7 +53,7 @@ namespace UnityEngine
     }
 
     public enum KeyCode { LeftArrow, RightArrow }
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved }
 
     public struct Touch
     {
@@ -164,9 +164,7 @@ namespace UnityEngine
 
     public class Texture2D : Texture
     {
-        public int width, height;
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
-        public static Texture2D whiteTexture { get; } = new Texture2D(4, 4);
+        public static Texture2D whiteTexture { get; } = new Texture2D();
     }
 
     public class Sprite : Object

@@ -45,10 +45,10 @@ namespace UnityEngine.UI
 
     public class Slider : UIBehaviour
     {
-        float min, max = 1, current;
-        public float minValue { get => min; set { min = value; this.value = current; } }
+        float max = 1, current;
         public float maxValue { get => max; set { max = value; this.value = current; } }
-        public float value { get => current; set => current = Mathf.Clamp(value, min, max); }
+        // The minimum stays 0.
+        public float value { get => current; set => current = Mathf.Clamp(value, 0, max); }
     }
 
     public static class LayoutRebuilder
@@ -75,10 +75,7 @@ namespace UnityEngine.Tilemaps
 {
     public class TileBase : ScriptableObject { }
 
-    public class Tile : TileBase
-    {
-        public Sprite sprite;
-    }
+    public class Tile : TileBase { }
 
     public class Tilemap : Component
     {
