@@ -30,61 +30,53 @@ public class TilemapVisualizer : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// The sets are tried in WallTypesHelper's order; the first match wins, no match paints nothing.
-    /// </summary>
     public void PaintSingleBasicWall(Vector2Int position, string binaryType)
     {
-        int typeAsInt = Convert.ToInt32(binaryType, 2);
-        TileBase tile = null;
-        if (WallTypesHelper.wallTop.Contains(typeAsInt))
-            tile = wallTop;
-        else if (WallTypesHelper.wallSideLeft.Contains(typeAsInt))
-            tile = wallSideLeft;
-        else if (WallTypesHelper.wallSideRight.Contains(typeAsInt))
-            tile = wallSideRight;
-        else if (WallTypesHelper.wallBottm.Contains(typeAsInt))
-            tile = wallBottom;
-        else if (WallTypesHelper.wallFull.Contains(typeAsInt))
-            tile = wallFull;
-
-        if (tile != null)
-            PaintSingleTile(wallTilemap, tile, position);
+        PaintSingleWall(position, binaryType, new List<(HashSet<int>, TileBase)>
+        {
+            (WallTypesHelper.wallTop, wallTop),
+            (WallTypesHelper.wallSideLeft, wallSideLeft),
+            (WallTypesHelper.wallSideRight, wallSideRight),
+            (WallTypesHelper.wallBottm, wallBottom),
+            (WallTypesHelper.wallFull, wallFull)
+        });
     }
 
     public void PaintSingleCornerWall(Vector2Int position, string binaryType)
     {
-        int typeAsInt = Convert.ToInt32(binaryType, 2);
-        TileBase tile = null;
-        if (WallTypesHelper.wallInnerCornerDownLeft.Contains(typeAsInt))
-            tile = wallInnerCornerDownLeft;
-        else if (WallTypesHelper.wallInnerCornerDownRight.Contains(typeAsInt))
-            tile = wallInnerCornerDownRight;
-        else if (WallTypesHelper.wallInnerCornerUpRight.Contains(typeAsInt))
-            tile = wallInnerCornerUpRight;
-        else if (WallTypesHelper.wallInnerCornerUpLeft.Contains(typeAsInt))
-            tile = wallInnerCornerUpLeft;
-        else if (WallTypesHelper.wallDiagonalCornerDownLeft.Contains(typeAsInt))
-            tile = wallDiagonalCornerDownLeft;
-        else if (WallTypesHelper.wallDiagonalCornerDownRight.Contains(typeAsInt))
-            tile = wallDiagonalCornerDownRight;
-        else if (WallTypesHelper.wallDiagonalCornerUpLeft.Contains(typeAsInt))
-            tile = wallDiagonalCornerUpLeft;
-        else if (WallTypesHelper.wallDiagonalCornerUpRight.Contains(typeAsInt))
-            tile = wallDiagonalCornerUpRight;
-        else if (WallTypesHelper.wallFullEightDirections.Contains(typeAsInt))
-            tile = wallFull;
-        else if (WallTypesHelper.wallBottmEightDirections.Contains(typeAsInt))
-            tile = wallBottom;
-        else if (WallTypesHelper.wallLeftEightDirections.Contains(typeAsInt))
-            tile = wallSideLeft;
-        else if (WallTypesHelper.wallRightEightDirections.Contains(typeAsInt))
-            tile = wallSideRight;
-        else if (WallTypesHelper.wallTopEightDirections.Contains(typeAsInt))
-            tile = wallTop;
+        PaintSingleWall(position, binaryType, new List<(HashSet<int>, TileBase)>
+        {
+            (WallTypesHelper.wallInnerCornerDownLeft, wallInnerCornerDownLeft),
+            (WallTypesHelper.wallInnerCornerDownRight, wallInnerCornerDownRight),
+            (WallTypesHelper.wallInnerCornerUpRight, wallInnerCornerUpRight),
+            (WallTypesHelper.wallInnerCornerUpLeft, wallInnerCornerUpLeft),
+            (WallTypesHelper.wallDiagonalCornerDownLeft, wallDiagonalCornerDownLeft),
+            (WallTypesHelper.wallDiagonalCornerDownRight, wallDiagonalCornerDownRight),
+            (WallTypesHelper.wallDiagonalCornerUpLeft, wallDiagonalCornerUpLeft),
+            (WallTypesHelper.wallDiagonalCornerUpRight, wallDiagonalCornerUpRight),
+            (WallTypesHelper.wallFullEightDirections, wallFull),
+            (WallTypesHelper.wallBottmEightDirections, wallBottom),
+            (WallTypesHelper.wallLeftEightDirections, wallSideLeft),
+            (WallTypesHelper.wallRightEightDirections, wallSideRight),
+            (WallTypesHelper.wallTopEightDirections, wallTop)
+        });
+    }
 
-        if (tile != null)
-            PaintSingleTile(wallTilemap, tile, position);
+    /// <summary>
+    /// The pattern is read as a base-2 number; the sets are tried in WallTypesHelper's order, the
+    /// first match wins and no match paints nothing.
+    /// </summary>
+    private void PaintSingleWall(Vector2Int position, string binaryType, List<(HashSet<int> types, TileBase tile)> wallKinds)
+    {
+        int typeAsInt = Convert.ToInt32(binaryType, 2);
+        foreach (var wallKind in wallKinds)
+        {
+            if (wallKind.types.Contains(typeAsInt))
+            {
+                PaintSingleTile(wallTilemap, wallKind.tile, position);
+                return;
+            }
+        }
     }
 
     private void PaintSingleTile(Tilemap tilemap, TileBase tile, Vector2Int position)

@@ -310,6 +310,7 @@ namespace UnityEngine
                 Time.time = (float)clock;
                 foreach (MonoBehaviour b in Behaviours().Where(b => !b.started))
                 {
+                    if (b.IsDead || !b.enabled || !b.gameObject.activeInHierarchy) continue;
                     b.started = true;
                     Call(b, "Start", null);
                 }
