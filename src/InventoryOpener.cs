@@ -15,8 +15,8 @@ public class InventoryOpener : MonoBehaviour
     }
 
     /// <summary>
-    /// Pauses the game while the inventory is open; the panel's own close logic must restore
-    /// timeScale.
+    /// Pauses the game while the inventory is open; the panel's close button
+    /// (LoadInventory.SaveItemsAtClose) restores timeScale.
     /// </summary>
     public void OnClick()
     {
