@@ -310,7 +310,7 @@ namespace UnityEngine
                 Time.time = (float)clock;
                 foreach (MonoBehaviour b in Behaviours().Where(b => !b.started))
                 {
-                    if (b.IsDead || !b.enabled || !b.gameObject.activeInHierarchy) continue;
+                    if (!Runs(b)) continue;
                     b.started = true;
                     Call(b, "Start", null);
                 }
@@ -356,13 +356,16 @@ namespace UnityEngine
 
         internal static IEnumerable<GameObject> Live() => objects.Where(g => g.InScene && g.activeInHierarchy).ToList();
 
-        static List<MonoBehaviour> Behaviours() => Live().SelectMany(g => g.components).OfType<MonoBehaviour>().Where(b => b.enabled).ToList();
+        static List<MonoBehaviour> Behaviours() => Live().SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();
 
         static void Each(string message)
         {
             foreach (MonoBehaviour b in Behaviours())
-                if (b.started && b.enabled && !b.IsDead && b.gameObject.activeInHierarchy) Call(b, message, null);
+                if (b.started && Runs(b)) Call(b, message, null);
         }
+
+        // Checked again for each call: an earlier script in the same pass may have turned it off.
+        static bool Runs(MonoBehaviour b) => b.enabled && !b.IsDead && b.gameObject.activeInHierarchy;
 
         internal static IEnumerable<GameObject> Tree(GameObject g) =>
             new[] { g }.Concat(g.transform.children.SelectMany(c => Tree(c.gameObject)));
@@ -482,14 +485,8 @@ namespace UnityEngine
 
         static GameObject CopyTree(GameObject source, Dictionary<Object, Object> map)
         {
-            var copy = new GameObject(source.name) { tag = source.tag };
+            var copy = new GameObject(source.name, source.transform.GetType()) { tag = source.tag };
             copy.SetActive(source.activeSelf);
-            if (source.transform is RectTransform)
-            {
-                copy.components.Clear();
-                copy.transform = new RectTransform { go = copy };
-                copy.components.Add(copy.transform);
-            }
             map[source] = copy;
             map[source.transform] = copy.transform;
             foreach (Component c in source.components.Skip(1))

@@ -266,8 +266,7 @@ namespace UnityEngine.SceneManagement
         {
             if (mode == LoadSceneMode.Single)
             {
-                foreach (GameObject g in Engine.objects.Where(g => !g.transform.root.gameObject.kept && !g.prefab && g.transform.parent is null).ToList())
-                    Engine.DestroyNow(g);
+                DestroyRoots(g => true);
                 loaded.Clear();
                 active = scene;
             }
@@ -279,11 +278,17 @@ namespace UnityEngine.SceneManagement
         {
             Scene scene = GetSceneByBuildIndex(sceneBuildIndex);
             loaded.Remove(scene);
-            foreach (GameObject g in Engine.objects.Where(g => g.scene.Equals(scene) && !g.kept && !g.prefab && g.transform.parent is null).ToList())
-                Engine.DestroyNow(g);
+            DestroyRoots(g => g.scene.Equals(scene));
             Engine.newObjectScene = active;
             sceneUnloaded?.Invoke(scene);
             return new AsyncOperation();
+        }
+
+        // Destroys the scene objects that DontDestroyOnLoad does not keep, with their children.
+        static void DestroyRoots(Func<GameObject, bool> which)
+        {
+            foreach (GameObject g in Engine.objects.Where(g => g.transform.parent is null && !g.kept && !g.prefab && which(g)).ToList())
+                Engine.DestroyNow(g);
         }
 
         public static Scene GetSceneByBuildIndex(int buildIndex) => new Scene(buildIndex, null);
