@@ -14,8 +14,7 @@ public class CameraFollow : MonoBehaviour
     void Start()
     {
         Screen.orientation = ScreenOrientation.Portrait;
-        // Subscribed without unsubscribing, so the handler stays registered after this object is
-        // destroyed.
+        // Unsubscribed in OnDestroy, so a camera of an earlier level no longer handles the event.
         SceneManager.sceneUnloaded += OnSceneUnloaded;
         GameObject gameObject = GameObject.FindWithTag("dungeonCanvasUI");
         gameObject.gameObject.SetActive(true);
@@ -53,6 +52,11 @@ public class CameraFollow : MonoBehaviour
             dungeonPlacement = dungeonHandler.GetComponent<DungeonPlacement>();
             dungeonPlacement.StartSpawning();
         }
+    }
+
+    void OnDestroy()
+    {
+        SceneManager.sceneUnloaded -= OnSceneUnloaded;
     }
 
 }

@@ -4,13 +4,12 @@ using UnityEngine; // Unity spezifische Namespaces und Funktionen; muss immer im
 public class SarcophagusTrigger : MonoBehaviour
 {
     public GameObject panelPrefab;
+    /// <summary>
+    /// Shared by all sarcophagi so one panel is instantiated while it exists; later triggers just
+    /// show it again. A scene load destroys it, and the next trigger makes a new one.
+    /// </summary>
     public static GameObject panelObj;
     public Canvas canvas;
-    /// <summary>
-    /// Shared by all sarcophagi so only one panel is ever instantiated; later triggers just show it
-    /// again.
-    /// </summary>
-    private static bool panelSpawned; // static-modifier ist zwingend notwendig, da ansonsten die Variable mit jeder Instanz der Klasse neu initializiert wird
     public GameObject replacementPrefab;
 
     // Start ist eine zwingend nötige Funktion von Unity (siehe auch Execution Order of Event Functions auf https://docs.unity3d.com/ScriptReference/MonoBehaviour.html)
@@ -28,7 +27,7 @@ public class SarcophagusTrigger : MonoBehaviour
         if (collision.CompareTag("Player"))
         {
 
-            if (!panelSpawned)
+            if (panelObj == null)
             {
                 // Instantiate the panel as a child of the canvas
 
@@ -36,15 +35,10 @@ public class SarcophagusTrigger : MonoBehaviour
 
                 // Set the position of the panel in the scene
                 panelObj.transform.localPosition = Vector3.zero; // Change this to your desired position
-                // setze flag auf true, wenn Sarkowindow gespawnt ist
-                panelSpawned = true;
                 // im Fall true oder false soll panel eingeblendet werden
             }
             else
             {
-
-                // Relies on panelObj still existing; static fields survive scene loads while the
-                // object does not.
                 panelObj.SetActive(true);
             }
         }

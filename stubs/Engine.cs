@@ -439,8 +439,9 @@ namespace UnityEngine
         {
             g.transform.parentT?.children.Remove(g.transform);
             g.transform.parentT = null;
-            foreach (GameObject o in Tree(g).ToList())
+            foreach (GameObject o in Tree(g).Where(o => !o.destroyed).ToList())
             {
+                foreach (MonoBehaviour b in o.components.OfType<MonoBehaviour>().Where(b => b.awoken).ToList()) Call(b, "OnDestroy", null);
                 o.destroyed = true;
                 objects.Remove(o);
             }

@@ -123,17 +123,8 @@ public class DungeonTests : EngineTest
     [Fact]
     public void PlacementFillsDistinctFloorCellsAndRestartsWhenTheBattleSceneUnloads()
     {
-        floor = Add<Tilemap>("Floor");
-        var tile = ScriptableObject.CreateInstance<Tile>();
-        for (int x = 0; x < 4; x++)
-            for (int y = 0; y < 2; y++) floor.SetTile(new Vector3Int(x, y, 0), tile);
-        var placement = Add<DungeonPlacement>("RoomFirstDungeonGenerator");
-        placement.floorTilemap = floor;
-        placement.prefabs = new[] { Prefab("Barrel"), Prefab("Box") };
-        placement.count = 3;
-        var follow = Add<CameraFollow>("Main Camera");
-        follow.mainCanvas = Add<Canvas>("Canvas");
-        Obj("DungeonCanvas").tag = "dungeonCanvasUI";
+        floor = DungeonLevel(Prefab("Barrel"), Prefab("Box")).floorTilemap;
+        var follow = Object.FindObjectOfType<CameraFollow>();
         Engine.Step();
         Assert.Equal(3, Object.FindObjectsOfType<Transform>().Count(t => t.name.EndsWith("(Clone)")));
 

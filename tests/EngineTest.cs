@@ -4,6 +4,7 @@ using System.Reflection;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.Tilemaps;
 using UnityEngine.UI;
 using Xunit;
 
@@ -99,6 +100,29 @@ public abstract class EngineTest : IDisposable
         ((IBeginDragHandler)card).OnBeginDrag(e);
         ((IDragHandler)card).OnDrag(e);
         ((IEndDragHandler)card).OnEndDrag(e);
+    }
+
+    /// <summary>The dungeon level's camera with its canvas, and three of the props placed on a 4 x 2 floor at the first frame.</summary>
+    protected static DungeonPlacement DungeonLevel(params GameObject[] props)
+    {
+        var floor = Add<Tilemap>("Floor");
+        var tile = ScriptableObject.CreateInstance<Tile>();
+        for (int x = 0; x < 4; x++)
+            for (int y = 0; y < 2; y++) floor.SetTile(new Vector3Int(x, y, 0), tile);
+        var placement = Add<DungeonPlacement>("RoomFirstDungeonGenerator");
+        placement.floorTilemap = floor;
+        placement.prefabs = props;
+        placement.count = 3;
+        Add<CameraFollow>("Main Camera").mainCanvas = Add<Canvas>("Canvas");
+        Obj("DungeonCanvas").tag = "dungeonCanvasUI";
+        return placement;
+    }
+
+    protected static Collider2D Player()
+    {
+        var player = Add<Collider2D>("Player");
+        player.tag = "Player";
+        return player;
     }
 
     protected static void SaveInventory(string items, string eqList = "") =>

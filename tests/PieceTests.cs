@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -9,13 +8,6 @@ using Xunit;
 
 public class PieceTests : EngineTest
 {
-    static Collider2D Player()
-    {
-        var player = Add<Collider2D>("Player");
-        player.tag = "Player";
-        return player;
-    }
-
     [Fact]
     public void APotionHealsTwentyUpToMaxHP()
     {
@@ -75,7 +67,6 @@ public class PieceTests : EngineTest
     [Fact]
     public void ASarcophagusOpensOneSharedPanelAndIsReplacedAfterThePick()
     {
-        typeof(SarcophagusTrigger).GetField("panelSpawned", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
         var canvas = Add<Canvas>("Canvas");
         var first = Add<SarcophagusTrigger>("Sarcophagus");
         var second = Add<SarcophagusTrigger>("Sarcophagus");

@@ -86,4 +86,27 @@ public class RunTests : EngineTest
         backToMenu.yourButton.onClick.Invoke();
         Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
     }
+
+    [Fact]
+    public void TheNextLevelOpensAFreshSarcophagusPanelAndPlacesPropsOnceAfterABattle()
+    {
+        void Level()
+        {
+            var sarcophagus = Prefab("Sarcophagus");
+            sarcophagus.AddComponent<SarcophagusTrigger>().panelPrefab = Prefab("SarcoPanel");
+            DungeonLevel(sarcophagus);
+            Engine.Step();
+            Object.FindObjectOfType<SarcophagusTrigger>().SendMessage("OnTriggerEnter2D", Player());
+        }
+        Level();
+        Add<ExitDoorLvL1>("ExitDoor").ConfirmLevelExit();
+        Add<ShopManager>("ShopManager").LeaveToNextLevel();
+        Level();
+
+        Assert.Equal(1, Object.FindObjectOfType<Canvas>().transform.childCount);
+        Assert.True(SarcophagusTrigger.panelObj.activeInHierarchy);
+        SceneManager.LoadScene(3, LoadSceneMode.Additive);
+        SceneManager.UnloadSceneAsync(3);
+        Assert.Equal(3 + 3, Object.FindObjectsOfType<SarcophagusTrigger>().Length);
+    }
 }
