@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using TMPro;
 
 /// <summary>
@@ -81,6 +82,12 @@ public class BattleHandler : MonoBehaviour
         playerCombat.actionPoints = 5;
         playerCombat.blocked = false;
         GameObject.Find("Hand").GetComponent<DeckHandler>().DrawCards();
+    }
+
+    // button of the end of combat message: CameraFollow brings the dungeon back on the unload
+    public void LeaveBattle()
+    {
+        SceneManager.UnloadSceneAsync(3);
     }
 
     /// <summary>

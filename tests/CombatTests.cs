@@ -35,7 +35,7 @@ public class CombatTests : EngineTest
         return e;
     }
 
-    /// <summary>The battle scene (build index 3) after its first two frames; the coin flip is seeded to give the ranged enemy or not.</summary>
+    /// <summary>The battle scene (build index 3, unless a BattleTrigger loaded it) after its first two frames; the coin flip is seeded to give the ranged enemy or not.</summary>
     void Battle(bool withRanged, params (string name, string cost)[] deck)
     {
         foreach (var (key, value) in new[] { ("maxHP", 120), ("HP", 100), ("baseStrength", 10), ("strength", 15), ("baseDex", 10), ("dex", 10), ("baseWisdom", 10), ("wisdom", 20) })
@@ -44,7 +44,7 @@ public class CombatTests : EngineTest
         var stats = Add<PlayerStats>("PlayerStats");
         stats.goldText = Add<TextMeshProUGUI>("Gold");
         stats.HandleStatEffects();
-        SceneManager.LoadScene(3, LoadSceneMode.Additive);
+        if (!SceneManager.GetSceneByBuildIndex(3).isLoaded) SceneManager.LoadScene(3, LoadSceneMode.Additive);
 
         var playerPrefab = Fighter("Player", "PlayerCombat");
         var pc = playerPrefab.AddComponent<PlayerCombat>();
@@ -286,5 +286,38 @@ public class CombatTests : EngineTest
         Engine.Step(80);
         Assert.False(SceneManager.GetSceneByBuildIndex(3).isLoaded);
         Assert.True(enemy == null);
+    }
+
+    [Fact]
+    public void WalkingIntoADungeonEnemyStartsTheBattleAndLeavingAfterTheWinBringsTheLevelBack()
+    {
+        var skeleton = Prefab("DungeonSkeleton");
+        skeleton.AddComponent<BattleTrigger>();
+        DungeonLevel(skeleton);
+        var mainCanvas = Object.FindObjectOfType<CameraFollow>().mainCanvas.gameObject;
+        Engine.Step();
+        var foe = Object.FindObjectOfType<BattleTrigger>();
+
+        foe.SendMessage("OnTriggerEnter2D", Add<Collider2D>("Rat"));
+        Engine.Step();
+        Assert.True(foe != null);
+        Assert.False(SceneManager.GetSceneByBuildIndex(3).isLoaded);
+
+        foe.SendMessage("OnTriggerEnter2D", Player());
+        Assert.False(mainCanvas.activeSelf);
+        Assert.True(SceneManager.GetSceneByBuildIndex(3).isLoaded);
+        Battle(false, ("ice kick", "1"));
+        Assert.True(foe == null);
+
+        battle.StartCombat();
+        Add<Cheat>("Cheat").KillEnemy();
+        enemy.SendMessage("OnDeath");
+        Engine.Step(2);
+        Assert.True(battle.endOfCombatMessage.activeSelf);
+        battle.LeaveBattle();
+
+        Assert.False(SceneManager.GetSceneByBuildIndex(3).isLoaded);
+        Assert.True(mainCanvas.activeSelf);
+        Assert.Equal(2 + 3, Object.FindObjectsOfType<BattleTrigger>().Length);
     }
 }
