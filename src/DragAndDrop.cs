@@ -326,9 +326,8 @@ public class DragAndDrop : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndD
                                     {
                                         deckHandler.onHandCardsList.Remove(gameObject);
                                         deckHandler.drawnCardsList.Remove(nameOfCard);
-                                        // The base is 15 while the enemy bleeds and 10 otherwise.
-                                        // combatEnemy must be set when this card is played.
-                                        if (combatEnemy.bleedCount > 0)
+                                        // The base is 15 while the melee enemy bleeds and 10 otherwise.
+                                        if (combatEnemy != null && combatEnemy.bleedCount > 0)
                                         {
                                             playerCombat.SelectTarget();
                                             int dmg = Mathf.RoundToInt(15 * PlayerPrefs.GetFloat("dmgModMelee"));
@@ -353,6 +352,10 @@ public class DragAndDrop : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndD
                                             playerCombat.actionPoints -= value;
                                         }
                                         Destroy(gameObject);
+                                    }
+                                    else
+                                    {
+                                        ResetCardPosition(deckHandler);
                                     }
                                 }
                                 break;

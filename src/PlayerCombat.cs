@@ -154,6 +154,21 @@ public class PlayerCombat : MonoBehaviour
         
 }
 
+    // With both foes highlighted for the ice shards, a tap on one of them chooses it.
+    void Update()
+    {
+        if (selectionIsOpen && Input.GetMouseButtonDown(0))
+        {
+            Vector2 mousePosition2D = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+            RaycastHit2D hit = Physics2D.Raycast(mousePosition2D, Vector2.zero, 10f);
+            if (hit.collider != null && (hit.collider.CompareTag("Enemy") || hit.collider.CompareTag("RangedEnemy")))
+            {
+                selectedTarget = hit.collider.gameObject;
+                targetPosition.Set(selectedTarget.transform.position.x, selectedTarget.transform.position.y + 1.3f, 0);
+            }
+        }
+    }
+
     public void SelectTarget()
     {
         // Melee and ranged foes are pooled so that the nearest one of either kind is picked.
@@ -593,18 +608,9 @@ public class PlayerCombat : MonoBehaviour
         {
             animator = GetComponent<Animator>();
             animator.SetTrigger("getHit");
-            // GetDamage already subtracts the 5 after shield, saves HP and ends the battle at
-            // zero. The extra subtraction below uses damageValue, the stored melee damage.
+            // GetDamage subtracts the 5 after shield, saves HP, sets the slider and ends the
+            // battle at zero.
             GetDamage(5);
-
-            hitPoints -= Mathf.RoundToInt(damageValue);
-            slider.value = (float)hitPoints;
-            if (hitPoints <= 0)
-            {
-                combatStarted = false;
-                StartCoroutine(WaitAndLoadScene(1.5f));
-
-            }
 
             // One tick of poison is spent per call. The green tint is cleared only on a later
             // call, once the count is zero.

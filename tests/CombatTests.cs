@@ -320,4 +320,65 @@ public class CombatTests : EngineTest
         Assert.True(mainCanvas.activeSelf);
         Assert.Equal(2 + 3, Object.FindObjectsOfType<BattleTrigger>().Length);
     }
+
+    [Fact]
+    public void IceShardsAgainstBothFoesFlyAtTheOneTapped()
+    {
+        Battle(true, ("ice shards", "1"));
+        battle.StartCombat();
+        Add<Camera>("Camera").tag = "MainCamera";
+        enemy.gameObject.AddComponent<Collider2D>();
+        ranged.gameObject.AddComponent<Collider2D>();
+        Drop(Draw("ice shards"), null);
+
+        Input.Click(new Vector3(0, -3, 0));
+        Engine.Step(80);
+        Assert.Equal(2, Object.FindObjectsOfType<Transform>().Count(t => t.name == "IceDagger(Clone)"));
+        Assert.Equal(40, ranged.hitPoints);
+
+        Input.Click(ranged.transform.position);
+        Engine.Step(80);
+        Assert.Equal(40 - 2 * 6, ranged.hitPoints);
+        Assert.Equal(2, ranged.bleedCount);
+        Assert.Equal(65, enemy.hitPoints);
+        Assert.Null(GameObject.Find("IceDagger(Clone)"));
+    }
+
+    [Fact]
+    public void HeartseekerGoesBackWithTooFewActionPointsAndHitsTheRangedFoeWhenTheMeleeOneIsDead()
+    {
+        Battle(true, ("heartseeker", "2"));
+        battle.StartCombat();
+        enemy.GetDamage(99);
+        enemy.SendMessage("OnDeath");
+        Engine.Step();
+        var card = Draw("heartseeker");
+
+        player.actionPoints = 1;
+        Drop(card, null);
+        Assert.Equal(Vector3.one, card.transform.localScale);
+        player.actionPoints = 5;
+        Drop(card, null);
+        Strike();
+
+        Assert.Equal(40 - 15, ranged.hitPoints);
+        Assert.Equal(3, player.actionPoints);
+    }
+
+    [Fact]
+    public void APoisonTickTakesFiveOffTheHitPointsAfterAnAttack()
+    {
+        Battle(false, ("ice kick", "1"));
+        battle.StartCombat();
+        Drop(Draw("ice kick"), null);
+        Strike();
+        PlayerPrefs.SetInt("shield", 0);
+        player.poisonCount = 1;
+        Engine.Step();
+
+        player.PeriodicalDmg();
+
+        Assert.Equal(95, PlayerPrefs.GetInt("HP"));
+        Assert.Equal(95, GameObject.Find("PlayerHPBar").GetComponent<Slider>().value);
+    }
 }
