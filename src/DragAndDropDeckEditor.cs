@@ -146,7 +146,15 @@ public class DragAndDropDeckEditor : MonoBehaviour, IBeginDragHandler, IDragHand
                     }
 
                 }
+                else
+                {
+                    ResetCardPosition();
+                }
             }
+        }
+        else
+        {
+            ResetCardPosition();
         }
         canvasGroup.alpha = 1f;
         canvasGroup.blocksRaycasts = true;

@@ -45,6 +45,7 @@ public class OpenCloseObject : MonoBehaviour
 
     private void CloseObject()
     {
+        Destroy(singleCreatedCard);
         isOpen = false;
     }
 

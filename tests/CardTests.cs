@@ -64,6 +64,10 @@ public class CardTests : EngineTest
         Assert.Equal("50", TextOf(detail, "CostAE"));
         Assert.Equal("ice wall text", TextOf(detail, "Description"));
         Assert.Equal(new Vector2(400, 200), detail.GetComponentInChildren<Image>().rectTransform.sizeDelta);
+
+        entry.cardClicked();
+        Engine.Step();
+        Assert.Equal(0, canvas.transform.childCount);
     }
 
     [Fact]
@@ -71,7 +75,7 @@ public class CardTests : EngineTest
     {
         SaveCards("ice kick", "ice kick");
         var editor = Add<DeckEditor>("DeckEditorPanel");
-        var container = Obj("Container", null, typeof(RectTransform));
+        var container = Obj("Container", Add<Canvas>("Canvas"), typeof(RectTransform));
         var deck = Obj("DeckForGame");
         var frame = Obj("Frame");
         DragAndDropDeckEditor ListCard(string name)
@@ -100,5 +104,13 @@ public class CardTests : EngineTest
         Assert.Same(container.transform, kick.transform.parent);
         Assert.Same(container.transform, wall.transform.parent);
         Assert.Equal(0, kick.transform.GetSiblingIndex());
+
+        editor.maxDeckCount = 1;
+        Drop(wall, frame);
+        Drop(kick, null);
+        Engine.Step();
+        Assert.Equal(2, deck.transform.childCount);
+        Assert.Same(container.transform, wall.transform.parent);
+        Assert.Same(container.transform, kick.transform.parent);
     }
 }
