@@ -44,8 +44,7 @@ public class AlchemyTests : EngineTest
         opener.alchemyPanel = Obj("AlchemyPanel");
         opener.alchemyPanel.AddComponent<Animator>();
         opener.gameObject.SetActive(true);
-        var player = Add<Collider2D>("Player");
-        player.tag = "Player";
+        var player = Player();
 
         opener.SendMessage("OnTriggerEnter2D", player);
 

@@ -30,8 +30,7 @@ public class ShopTests : EngineTest
 
         collider.SendMessage("OnTriggerEnter2D", Add<Collider2D>("Skeleton"));
         Assert.False(panel.activeSelf);
-        var player = Add<Collider2D>("Player");
-        player.tag = "Player";
+        var player = Player();
         collider.SendMessage("OnTriggerEnter2D", player);
         Assert.True(panel.activeSelf);
         Engine.Step();

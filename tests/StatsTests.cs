@@ -27,8 +27,7 @@ public class StatsTests : EngineTest
         stats.goldText = Add<TextMeshProUGUI>("Gold");
         var hpBar = Add<Slider>("PlayerHPBar");
         hpBar.maxValue = 120;
-        player = Add<Collider2D>("Player");
-        player.tag = "Player";
+        player = Player();
         floatingText = Prefab("FloatingText", new[] { "Text" });
         floatingText.AddComponent<TextMeshProUGUI>();
     }
