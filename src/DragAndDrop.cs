@@ -67,8 +67,8 @@ public class DragAndDrop : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndD
         }
 
         // Cards are playable only while currentPlayerPosition equals playerSpawnPoint; the flag is
-        // rechecked each frame.
-        if (playerCombat.playerSpawnPoint == playerCombat.currentPlayerPosition)
+        // rechecked each frame, and stays false while no hero is found.
+        if (playerCombat != null && playerCombat.playerSpawnPoint == playerCombat.currentPlayerPosition)
         {
             isPlayerAtStartPosition = true;
         }

@@ -34,7 +34,8 @@ public class ObjectSpawner : MonoBehaviour
 
     public void SpawnAndGrowObject()
     {
-        // elapsedTime is not reset, so a second spawn will not grow.
+        // Each spawn grows from the start.
+        elapsedTime = 0f;
         spawnedObject = Instantiate(objectToSpawn, spawnPosition, Quaternion.identity);
         spawnedObject.transform.localScale = new Vector3(startScale, startScale, startScale);
     }

@@ -81,10 +81,10 @@ public class OpenCloseAlchemyItem : MonoBehaviour
                                     // Scale the image based on its aspect ratio to maintain the desired size
                                     if (width > maxImageWidth || height > maxImageHeight)
                                     {
-                                        // The longer side is clamped and the other follows the
-                                        // ratio: 800x400 becomes 400x200, and 300x600 becomes
+                                        // The side past the box's ratio is clamped and the other
+                                        // follows: 800x400 becomes 400x200, and 300x600 becomes
                                         // 190x380.
-                                        if (aspectRatio > 1)
+                                        if (aspectRatio > maxImageWidth / maxImageHeight)
                                         {
                                             width = Mathf.Clamp(width, 0, maxImageWidth);
                                             height = width / aspectRatio;

@@ -84,16 +84,16 @@ public class OpenCloseObject : MonoBehaviour
                 if (imageWidth > maxImageWidth  || imageHeight > maxImageHeight)
                 {
 
-                    if (imageAspect > 1.0f)
+                    if (imageAspect > maxImageWidth / maxImageHeight)
                     {
-                        // Wide image: width is capped at 400 and height follows the aspect, e.g.
-                        // 800x400 becomes 400x200.
+                        // Wider in ratio than the 400x380 box: width is capped at 400 and height
+                        // follows the aspect, e.g. 800x400 becomes 400x200.
                         imageWidth = Mathf.Clamp(imageWidth, 0, maxImageWidth);
                         imageHeight = imageWidth / imageAspect;
                     }
                     else
                     {
-                        // Tall or square image: height is capped at 380 and width follows, e.g.
+                        // Otherwise height is capped at 380 and width follows, e.g.
                         // 300x600 becomes 190x380.
                         imageHeight = Mathf.Clamp(imageHeight, 0, maxImageHeight);
                         imageWidth = imageHeight*imageAspect;
