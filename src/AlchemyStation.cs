@@ -66,11 +66,10 @@ public class AlchemyStation : MonoBehaviour
         items = new List<string>();
         eqList = new List<string>();
 
-        // The save is parsed before the null check, and the check only guards the copy into the
-        // lists.
+        // Without a save, or with an empty one, the parse gives null and the lists stay empty.
         string json = SaveItems.Load();
         Inventory loadedInventory = JsonUtility.FromJson<Inventory>(json);
-        if (json != null)
+        if (loadedInventory != null)
         {
             items = loadedInventory.items;
             // eqList is reordered by each entry's position in items; an entry not in items gets

@@ -26,7 +26,7 @@ public class BuyAtShop : MonoBehaviour
     {
         string json = SaveItems.Load();
         Inventory loadedInventory = JsonUtility.FromJson<Inventory>(json);
-        if (json != null)
+        if (loadedInventory != null)
         {
             items = loadedInventory.items;
             eqList = loadedInventory.eqList;

@@ -167,9 +167,7 @@ public class CombatRangedEnemy : MonoBehaviour
         GameObject selectedArrow = UnityEngine.Random.Range(0, 2) == 0 ? arrow : poisonArrow;
         Vector3 setOffPoint = new Vector3(this.transform.position.x + 1, this.transform.position.y + 1, 0);
         GameObject spawnedArrow = Instantiate(selectedArrow, setOffPoint, Quaternion.identity);
-        // Retargets the first tagged hero, which may differ from the nearest one chosen in
-        // SelectTarget.
-        targetPlayer = GameObject.FindGameObjectWithTag("PlayerCombat");
+        // targetPlayer is the nearest hero, chosen in SelectTarget.
         if (targetPlayer != null)
         {
             // Aims 0.4 above the hero's origin, near the body.

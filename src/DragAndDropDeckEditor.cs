@@ -87,9 +87,9 @@ public class DragAndDropDeckEditor : MonoBehaviour, IBeginDragHandler, IDragHand
 
             else
             {
-                // Adding is allowed while deckCount is not above maxDeckCount. With a max of 20, a
-                // deck of 20 still passes, and the add takes it to 21.
-                if (!(deckEditor.deckCount > deckEditor.maxDeckCount))
+                // Adding is allowed while deckCount is below maxDeckCount, so a deck of 20 with a
+                // max of 20 takes no more.
+                if (!(deckEditor.deckCount >= deckEditor.maxDeckCount))
                 {
                     ResetCardPosition();
                     // The entry is created before the per-card check and destroyed if that check

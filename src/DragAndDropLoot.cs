@@ -74,7 +74,7 @@ public class DragAndDropLoot : MonoBehaviour, IBeginDragHandler, IDragHandler, I
                 string json = SaveItems.Load();
                 var inventory = JsonUtility.FromJson<Inventory>(json);
 
-                if (json != null)
+                if (inventory != null)
                 {
                     items = inventory.items;
                     eqList = inventory.eqList;

@@ -6,8 +6,8 @@ public class KeyLvL1 : MonoBehaviour
     public Image keyImage;
      private void OnTriggerEnter2D(Collider2D collision)
     {
-        // Any collider triggers this, not just the player, since only non-null is tested.
-        if (collision)
+        // Only the player picks the key up.
+        if (collision.CompareTag("Player"))
         {
             // Flag read by the exit door; LaunchGame deletes it when a new game starts.
             PlayerPrefs.SetInt("Key", 1);

@@ -40,7 +40,7 @@ public class LoadInventory : MonoBehaviour
         string jsonData = SaveItems.Load();
         Inventory inventory = JsonUtility.
         FromJson<Inventory>(jsonData);
-        if (jsonData != null)
+        if (inventory != null)
         {
             items = inventory.items;
             // Equipped items are sorted by their position in items so they can be matched in a

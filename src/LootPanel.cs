@@ -21,8 +21,10 @@ public class LootPanel : MonoBehaviour
 
     public void OnCard1Click()
     {
-        if (turnCounter < 2)
+        if (turnCounter < 2 && cardAsButton1.enabled)
         {
+            // A card turns once: its button takes no second click during the flip.
+            cardAsButton1.enabled = false;
             float rotationAngle = 180f;
             RectTransform cardTransform = cardAsButton1.GetComponent<RectTransform>();
             if (cardTransform != null)
@@ -39,8 +41,9 @@ public class LootPanel : MonoBehaviour
     }
     public void OnCard2Click()
     {
-        if (turnCounter < 2)
+        if (turnCounter < 2 && cardAsButton2.enabled)
         {
+            cardAsButton2.enabled = false;
             float rotationAngle = 180f;
             RectTransform cardTransform = cardAsButton2.GetComponent<RectTransform>();
             if (cardTransform != null)
@@ -56,8 +59,9 @@ public class LootPanel : MonoBehaviour
     }
     public void OnCard3Click()
     {
-        if (turnCounter < 2)
+        if (turnCounter < 2 && cardAsButton3.enabled)
         {
+            cardAsButton3.enabled = false;
             float rotationAngle = 180f;
             RectTransform cardTransform = cardAsButton3.GetComponent<RectTransform>();
             if (cardTransform != null)

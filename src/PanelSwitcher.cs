@@ -45,7 +45,7 @@ public class PanelSwitcher : MonoBehaviour
         // Handle touch input
         if (isSwipeInProgress)
         {
-            // A swipe ends only when all touches are released.
+            // A swipe also ends when all touches are released.
             if (Input.touchCount == 0)
             {
                 // Swipe is finished
@@ -53,8 +53,8 @@ public class PanelSwitcher : MonoBehaviour
                 return;
             }
 
-            // While the finger is down and off its start x, a new switch coroutine starts every
-            // frame, so one drag can move through several panels.
+            // Once the finger is off its start x, one switch starts and the swipe ends, so one
+            // drag moves one panel.
             Touch touch = Input.GetTouch(0);
             Vector2 touchPosition = touch.position;
 
@@ -63,11 +63,13 @@ public class PanelSwitcher : MonoBehaviour
             {
                 // Swipe left
                 StartCoroutine(SwitchPanelCoroutine(1));
+                isSwipeInProgress = false;
             }
             else if (touchPosition.x > touchStartPosition.x)
             {
                 // Swipe right
                 StartCoroutine(SwitchPanelCoroutine(-1));
+                isSwipeInProgress = false;
             }
         }
         else if (Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began)

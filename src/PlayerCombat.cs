@@ -572,7 +572,7 @@ public class PlayerCombat : MonoBehaviour
     private void AfterAxeStrike()
     {
         // With one foe or fewer found by the last SelectTarget, the combo ends and the hero walks
-        // back. Otherwise it chains a second strike for 10 damage at the ranged foe.
+        // back. Otherwise it chains a second strike for 10 damage at the other foe.
         if (targetEnemys.Length <= 1)
         {
             hasLeftStart = true;
@@ -582,7 +582,7 @@ public class PlayerCombat : MonoBehaviour
         {
             //attack the other enemy if there is one
             hasLeftStart = true;
-            var rangedenemy = GameObject.FindGameObjectWithTag("RangedEnemy");
+            var rangedenemy = targetEnemys.First(enemy => enemy != targetEnemy);
             targetEnemy = rangedenemy;
             targetPosition.Set(targetEnemy.transform.position.x - 1, targetEnemy.transform.position.y, 0);
             // Cleared so that MoveCharacterToMelee can trigger the second animation.

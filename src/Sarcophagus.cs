@@ -25,7 +25,7 @@ public class Sarcophagus : MonoBehaviour
     public void OnCard1Click()
     {
         // hasPicked blocks the other two cards once any card was picked, so only one effect is
-        // ever applied per panel.
+        // applied each time the panel is shown.
         if (!hasPicked)
         {
             // drehe die Karte
@@ -99,8 +99,8 @@ public class Sarcophagus : MonoBehaviour
     }
 
     /// <summary>
-    /// Picks the "Sarco"-tagged object closest to this panel; with no tagged object nothing is
-    /// replaced.
+    /// Picks the "Sarco"-tagged object closest to the player, who stands at the one touched; with
+    /// no tagged object nothing is replaced.
     /// </summary>
     private void replaceSarcophag()
     {
@@ -108,10 +108,11 @@ public class Sarcophagus : MonoBehaviour
         GameObject[] objectsWithTag = GameObject.FindGameObjectsWithTag("Sarco");
         float closestDistance = Mathf.Infinity;
         GameObject closestObject = null;
+        Vector3 playerPosition = GameObject.FindGameObjectWithTag("Player").transform.position;
         // finde das nächstgelegene Sarko
         foreach (GameObject obj in objectsWithTag)
         {
-            float distance = Vector3.Distance(transform.position, obj.transform.position);
+            float distance = Vector3.Distance(playerPosition, obj.transform.position);
             if (distance < closestDistance)
             {
                 closestDistance = distance;

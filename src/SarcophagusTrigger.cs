@@ -5,8 +5,8 @@ public class SarcophagusTrigger : MonoBehaviour
 {
     public GameObject panelPrefab;
     /// <summary>
-    /// Shared by all sarcophagi so one panel is instantiated while it exists; later triggers just
-    /// show it again. A scene load destroys it, and the next trigger makes a new one.
+    /// Shared by all sarcophagi so one panel is instantiated while it exists; later triggers show
+    /// it again for a new pick. A scene load destroys it, and the next trigger makes a new one.
     /// </summary>
     public static GameObject panelObj;
     public Canvas canvas;
@@ -40,6 +40,8 @@ public class SarcophagusTrigger : MonoBehaviour
             else
             {
                 panelObj.SetActive(true);
+                // Shown again, the panel lets one of the cards still face down be picked.
+                panelObj.GetComponent<Sarcophagus>().hasPicked = false;
             }
         }
     }

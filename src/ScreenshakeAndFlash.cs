@@ -20,12 +20,15 @@ public class ScreenshakeAndFlash : MonoBehaviour
 
     void Awake()
     {
+        // The camera rests here until the first hit.
+        originalCameraPosition = cameraTransform.localPosition;
     }
 
     public void ShakeAndFlash()
     {
         // hole original Position der Kamera-Transformation
-        originalCameraPosition = cameraTransform.localPosition;
+        // A hit during a shake keeps the rest from before, not the jittered position.
+        if (shakeTimer <= 0) originalCameraPosition = cameraTransform.localPosition;
         shakeTimer = shakeDuration;
         flashTimer = flashDuration;
     }

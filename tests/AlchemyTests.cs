@@ -89,6 +89,10 @@ public class AlchemyTests : EngineTest
         Engine.Step();
         Assert.Equal("{\"items\":[\"Crown\",\"Crown\"],\"eqList\":[]}", SaveItems.Load());
         Assert.Empty(Object.FindObjectsOfType<DragAndDropAlchemy>());
+
+        SaveItems.Save("");
+        station.LoadMyInventory();
+        Assert.Empty(station.items);
     }
 
     [Fact]

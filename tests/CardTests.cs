@@ -112,5 +112,10 @@ public class CardTests : EngineTest
         Assert.Equal(2, deck.transform.childCount);
         Assert.Same(container.transform, wall.transform.parent);
         Assert.Same(container.transform, kick.transform.parent);
+
+        editor.maxDeckCount = 2;
+        editor.unlockedCards.Add("ice wall");
+        Drop(wall, frame);
+        Assert.Equal(new[] { "ice kick", "ice kick" }, editor.iceDeck);
     }
 }

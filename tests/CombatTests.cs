@@ -71,8 +71,9 @@ public class CombatTests : EngineTest
         battle.enemySpawn.transform.position = new Vector3(3, 0, 0);
         battle.rangedSpawn = Obj("SpawnpointRanged");
         battle.rangedSpawn.transform.position = new Vector3(5, 2, 0);
-        battle.CombatUI = Obj("CombatUI");
-        Serialized(battle.CombatUI.AddComponent<ScreenshakeAndFlash>(), "cameraTransform", Obj("Main Camera").transform);
+        var shake = Asleep<ScreenshakeAndFlash>("CombatUI");
+        Serialized(shake, "cameraTransform", Obj("Main Camera").transform);
+        battle.CombatUI = shake.gameObject;
         battle.UIonSpawn = Obj("UIonSpawn");
         battle.endOfCombatMessage = Obj("EndOfCombat");
         var hpBar = Add<Slider>("PlayerHPBar");
@@ -204,6 +205,10 @@ public class CombatTests : EngineTest
     [Fact]
     public void EndTurnLetsTheEnemiesAttackTicksEffectsAndRefillsTheTurn()
     {
+        var farHero = Obj("FarHero");
+        farHero.tag = "PlayerCombat";
+        farHero.transform.position = new Vector3(-20, 0, 0);
+        farHero.SetActive(false);
         Battle(true, ("ice kick", "1"));
         battle.StartCombat();
         PlayerPrefs.SetInt("shield", 2);
@@ -234,6 +239,7 @@ public class CombatTests : EngineTest
         Assert.Equal(1f, enemy.dmgModifierForEnemy, 3);
 
         Assert.Contains("shootArrow", ranged.GetComponent<Animator>().triggers);
+        farHero.SetActive(true);
         ranged.SendMessage("ArrowFly");
         Engine.Step(30);
         Assert.Equal(hp - 10, PlayerPrefs.GetInt("HP"));
@@ -363,6 +369,23 @@ public class CombatTests : EngineTest
 
         Assert.Equal(40 - 15, ranged.hitPoints);
         Assert.Equal(3, player.actionPoints);
+    }
+
+    [Fact]
+    public void TheAxeComboStrikesTheOtherOfTwoMeleeFoes()
+    {
+        Battle(false, ("chop chop", "3"));
+        battle.StartCombat();
+        var second = Object.Instantiate(battle.enemyPrefab, new Vector3(6, 0, 0), Quaternion.identity).GetComponent<CombatEnemy>();
+        Drop(Draw("chop chop"), null);
+        Engine.Step(40);
+        player.SendMessage("OnAttackHit");
+        player.SendMessage("AfterAxeStrike");
+        Engine.Step(40);
+        player.SendMessage("OnAttackHit");
+
+        Assert.Equal(65 - 12, enemy.hitPoints);
+        Assert.Equal(65 - 10, second.hitPoints);
     }
 
     [Fact]

@@ -61,6 +61,8 @@ public class LootTests : EngineTest
         Engine.Step();
 
         lootPanel.OnCard1Click();
+        Engine.Step();
+        lootPanel.OnCard1Click();
         lootPanel.OnCard2Click();
         lootPanel.OnCard3Click();
         Engine.Step(40);

@@ -71,19 +71,30 @@ public class PieceTests : EngineTest
         var first = Add<SarcophagusTrigger>("Sarcophagus");
         var second = Add<SarcophagusTrigger>("Sarcophagus");
         first.panelPrefab = second.panelPrefab = Prefab("SarcoPanel");
-        first.replacementPrefab = Prefab("OpenSarcophagus");
+        var cards = first.panelPrefab.AddComponent<Sarcophagus>();
+        cards.cardAsButton1 = Add<Button>("Card1", first.panelPrefab.transform);
+        cards.cardAsButton2 = Add<Button>("Card2", first.panelPrefab.transform);
+        first.replacementPrefab = second.replacementPrefab = Prefab("OpenSarcophagus");
+        first.tag = second.tag = "Sarco";
         first.transform.SetParent(Obj("Props").transform);
         first.transform.localScale = new Vector3(2, 2, 1);
+        second.transform.position = new Vector3(6, 0, 0);
+        var player = Player();
+        player.transform.position = second.transform.position;
         Engine.Step();
 
-        first.SendMessage("OnTriggerEnter2D", Player());
+        second.SendMessage("OnTriggerEnter2D", player);
+        var panel = SarcophagusTrigger.panelObj.GetComponent<Sarcophagus>();
+        panel.OnCard1Click();
         SarcophagusTrigger.panelObj.SetActive(false);
-        second.SendMessage("OnTriggerEnter2D", GameObject.Find("Player").GetComponent<Collider2D>());
+        player.transform.position = first.transform.position;
+        first.SendMessage("OnTriggerEnter2D", player);
         Assert.Equal(1, canvas.transform.childCount);
         Assert.True(SarcophagusTrigger.panelObj.activeSelf);
 
-        first.replaceObject();
+        panel.OnCard2Click();
         Engine.Step();
+        Assert.True(second == null);
         Assert.True(first == null);
         var replacement = GameObject.Find("Props").transform.GetChild(0);
         Assert.Equal("OpenSarcophagus(Clone)", replacement.name);
@@ -173,6 +184,18 @@ public class PieceTests : EngineTest
         Input.Press(KeyCode.LeftArrow);
         Engine.Step(15);
         Assert.Equal(1, Shown());
+
+        Input.Press(KeyCode.LeftArrow);
+        Engine.Step(15);
+        Input.SetTouch(new Vector2(500, 900), TouchPhase.Began);
+        Engine.Step();
+        for (int x = 400; x > 250; x -= 50)
+        {
+            Input.SetTouch(new Vector2(x, 900), TouchPhase.Moved);
+            Engine.Step();
+        }
+        Engine.Step(15);
+        Assert.Equal(1, Shown());
     }
 
     [Fact]
@@ -225,9 +248,12 @@ public class PieceTests : EngineTest
     {
         var camera = Obj("Main Camera").transform;
         camera.localPosition = new Vector3(0, 0, -10);
-        var shake = Add<ScreenshakeAndFlash>("CombatUI");
+        var shake = Asleep<ScreenshakeAndFlash>("CombatUI");
         Serialized(shake, "cameraTransform", camera);
         shake.flashColor = new Color(1, 0, 0);
+        shake.gameObject.SetActive(true);
+        Engine.Step();
+        Assert.Equal(new Vector3(0, 0, -10), camera.localPosition);
 
         shake.ShakeAndFlash();
         Engine.Step();
@@ -239,6 +265,12 @@ public class PieceTests : EngineTest
         Engine.Step(30);
         Assert.Equal(new Vector3(0, 0, -10), camera.localPosition);
         Assert.Equal(4, GUI.drawn.Count);
+
+        shake.ShakeAndFlash();
+        Engine.Step();
+        shake.ShakeAndFlash();
+        Engine.Step(30);
+        Assert.Equal(new Vector3(0, 0, -10), camera.localPosition);
     }
 
     [Fact]

@@ -63,6 +63,10 @@ public class ShopTests : EngineTest
         Assert.Equal("{\"items\":[\"Ring\"],\"eqList\":[]}", SaveItems.Load());
         Assert.True(Object.FindObjectOfType<ParticleSystem>().isPlaying);
         Assert.Single(Object.FindObjectsOfType<ParticleSystem>());
+
+        SaveItems.Save("");
+        buy.BuySelectedItem();
+        Assert.Equal("", SaveItems.Load());
     }
 
     [Fact]

@@ -68,6 +68,8 @@ public class StatsTests : EngineTest
         Assert.Equal("You have no Key", Floating());
         Assert.False(confirm.activeSelf);
 
+        key.SendMessage("OnTriggerEnter2D", Add<Collider2D>("Arrow"));
+        Assert.False(PlayerPrefs.HasKey("Key"));
         key.SendMessage("OnTriggerEnter2D", player);
         Engine.Step();
         Assert.True(PlayerPrefs.HasKey("Key"));
