@@ -19,7 +19,7 @@ public class BattleHandler : MonoBehaviour
     public GameObject endOfCombatMessage;
 
     private GameObject targetEnemy;
-    private GameObject targetREnemy;
+    private GameObject targetRangedEnemy;
     private TextMeshProUGUI HPinNumbers;
     private bool battleIsOver;
 
@@ -96,19 +96,19 @@ public class BattleHandler : MonoBehaviour
     void checkTargets()
     {
         targetEnemy = GameObject.FindGameObjectWithTag("Enemy");
-        targetREnemy = GameObject.FindGameObjectWithTag("RangedEnemy");
+        targetRangedEnemy = GameObject.FindGameObjectWithTag("RangedEnemy");
 
-        if (targetEnemy == null && targetREnemy == null && !battleIsOver)
+        if (targetEnemy == null && targetRangedEnemy == null && !battleIsOver)
         {
             // Requires a "PlayerHPBar/inNumbers" object and a "PlayerCombat"-tagged player with
             // PlayerCombat, or these lookups throw.
             HPinNumbers = GameObject.Find("PlayerHPBar/inNumbers").GetComponent<TextMeshProUGUI>();
             HPinNumbers.enabled = false;
             GameObject playerMC = GameObject.FindGameObjectWithTag("PlayerCombat");
-            PlayerCombat playerComabtScript = playerMC.GetComponent<PlayerCombat>();
+            PlayerCombat playerCombatScript = playerMC.GetComponent<PlayerCombat>();
 
-            playerComabtScript.blocked = true;
-            playerComabtScript.combatStarted = false;
+            playerCombatScript.blocked = true;
+            playerCombatScript.combatStarted = false;
             CombatUI.gameObject.SetActive(false);
             endOfCombatMessage.SetActive(true);
             battleIsOver = true;

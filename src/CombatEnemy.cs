@@ -173,7 +173,7 @@ public class CombatEnemy : MonoBehaviour
     /// Lerps toward targetPosition over 0.7 seconds; the start point is currentPosition, which
     /// changes as the object moves, so the motion eases out.
     /// </summary>
-    IEnumerator MoveToAttack(Transform daggerTransform, float delay)
+    IEnumerator MoveToAttack(Transform enemyTransform, float delay)
     {
         yield return new WaitForSeconds(delay);
 
@@ -184,9 +184,9 @@ public class CombatEnemy : MonoBehaviour
         {
             elapsedTime += Time.deltaTime;
             float t = elapsedTime / totalTime;
-            daggerTransform.position = Vector3.Lerp(this.currentPosition,
-                                                    this.targetPosition,
-                                                    t);
+            enemyTransform.position = Vector3.Lerp(this.currentPosition,
+                                                   this.targetPosition,
+                                                   t);
 
             yield return null;
         }
@@ -196,10 +196,10 @@ public class CombatEnemy : MonoBehaviour
         {
             if (!hasAttacked)
             {
-                // Range with int bounds excludes the upper bound, so q is 0 or 1: a 16-damage
-                // strike or an 8-damage kick, each half the time.
-                int q = UnityEngine.Random.Range(0, 2);
-                if( q == 0)
+                // Range with int bounds excludes the upper bound, so attackRoll is 0 or 1: a
+                // 16-damage strike or an 8-damage kick, each half the time.
+                int attackRoll = UnityEngine.Random.Range(0, 2);
+                if( attackRoll == 0)
                 {
                     animator.SetTrigger("attack");
                     damageValue = 16;
@@ -273,7 +273,7 @@ public class CombatEnemy : MonoBehaviour
 
     }
 
-    IEnumerator MoveCharacterBackToStartingSpot(Transform daggerTransform, float delay)
+    IEnumerator MoveCharacterBackToStartingSpot(Transform enemyTransform, float delay)
     {
         yield return new WaitForSeconds(delay);
 
@@ -284,9 +284,9 @@ public class CombatEnemy : MonoBehaviour
         {
             elapsedTime += Time.deltaTime;
             float t = elapsedTime / totalTime;
-            daggerTransform.position = Vector3.Lerp(this.currentPosition,
-                                                    this.targetPosition,
-                                                    t);
+            enemyTransform.position = Vector3.Lerp(this.currentPosition,
+                                                   this.targetPosition,
+                                                   t);
 
             yield return null;
         }
@@ -343,12 +343,12 @@ public class CombatEnemy : MonoBehaviour
         if (this.playerCombat.nextHitCrit)
         {
             GameObject floatingCritText = Instantiate(floatingCritTextPrefab, spawnPosition, Quaternion.identity);
-            TMP_Text floatingCombatText = floatingCritText.GetComponent<TMP_Text>();
-            if (floatingCombatText != null)
+            TMP_Text floatingCritTextComponent = floatingCritText.GetComponent<TMP_Text>();
+            if (floatingCritTextComponent != null)
             {
                 // Set the text
                 string text = this.lastDamage.ToString();
-                floatingCombatText.SetText(text);
+                floatingCritTextComponent.SetText(text);
 
                 Destroy(floatingCritText, 1.4f);
 
@@ -359,12 +359,12 @@ public class CombatEnemy : MonoBehaviour
         else
         {
             GameObject floatingCombatText = Instantiate(floatingCombatTextPrefab, spawnPosition, Quaternion.identity);
-            TMP_Text floatingCombatTextCompontent = floatingCombatText.GetComponent<TMP_Text>();
-            if (floatingCombatTextCompontent != null)
+            TMP_Text floatingCombatTextComponent = floatingCombatText.GetComponent<TMP_Text>();
+            if (floatingCombatTextComponent != null)
             {
                 // Set the text
                 string text = this.lastDamage.ToString();
-                floatingCombatTextCompontent.SetText(text);
+                floatingCombatTextComponent.SetText(text);
 
                 Destroy(floatingCombatText, 1.4f);
             }

@@ -181,7 +181,7 @@ public class CombatRangedEnemy : MonoBehaviour
         StartCoroutine(MoveArrowToPlayerCoroutine(spawnedArrow.transform, selectedArrow, setOffPoint, 0f));
     }
 
-    IEnumerator MoveArrowToPlayerCoroutine(Transform daggerTransform, GameObject selectedArrow, Vector3 setOffPoint, float delay)
+    IEnumerator MoveArrowToPlayerCoroutine(Transform arrowTransform, GameObject selectedArrow, Vector3 setOffPoint, float delay)
     {
         yield return new WaitForSeconds(delay);
 
@@ -193,19 +193,19 @@ public class CombatRangedEnemy : MonoBehaviour
         {
             elapsedTime += Time.deltaTime;
             float t = elapsedTime / totalTime;
-            daggerTransform.position = Vector3.Lerp(setOffPoint,
-                                                    this.targetPosition,
-                                                    t);
+            arrowTransform.position = Vector3.Lerp(setOffPoint,
+                                                   this.targetPosition,
+                                                   t);
 
             yield return null;
         }
         // Damage, poison and the arrow's removal only happen if the arrow ended within 0.15 units
         // of the aim point; otherwise the arrow stays in the scene.
-        if (Vector3.Distance(daggerTransform.position, targetPosition) < 0.15f)
+        if (Vector3.Distance(arrowTransform.position, targetPosition) < 0.15f)
         {
 
             PlayerCombat player = this.targetPlayer.GetComponent<PlayerCombat>();
-            UnityEngine.Object.Destroy(daggerTransform.gameObject);
+            UnityEngine.Object.Destroy(arrowTransform.gameObject);
             OnArrowHit();
             // Prefab names are compared because selectedArrow is the prefab, not the clone.
             if (selectedArrow.name == poisonArrow.name)
@@ -293,12 +293,12 @@ public class CombatRangedEnemy : MonoBehaviour
         if (this.playerCombat.nextHitCrit)
         {
             GameObject floatingCritText = Instantiate(floatingCritTextPrefab, spawnPosition, Quaternion.identity);
-            TMP_Text floatingCombatText = floatingCritText.GetComponent<TMP_Text>();
-            if (floatingCombatText != null)
+            TMP_Text floatingCritTextComponent = floatingCritText.GetComponent<TMP_Text>();
+            if (floatingCritTextComponent != null)
             {
                 // Set the text
                 string text = this.lastDamage.ToString();
-                floatingCombatText.SetText(text);
+                floatingCritTextComponent.SetText(text);
 
                 Destroy(floatingCritText, 1.4f);
                 // Cleared once shown so a crit is reported on one hit only.
@@ -308,12 +308,12 @@ public class CombatRangedEnemy : MonoBehaviour
         else
         {
             GameObject floatingCombatText = Instantiate(floatingCombatTextPrefab, spawnPosition, Quaternion.identity);
-            TMP_Text floatingCombatTextCompontent = floatingCombatText.GetComponent<TMP_Text>();
-            if (floatingCombatTextCompontent != null)
+            TMP_Text floatingCombatTextComponent = floatingCombatText.GetComponent<TMP_Text>();
+            if (floatingCombatTextComponent != null)
             {
                 // Set the text
                 string text = this.lastDamage.ToString();
-                floatingCombatTextCompontent.SetText(text);
+                floatingCombatTextComponent.SetText(text);
 
                 Destroy(floatingCombatText, 1.4f);
             }
@@ -355,9 +355,9 @@ public class CombatRangedEnemy : MonoBehaviour
         {
             // This enemy raises the stored dmgMod preference by 0.33 instead of changing its own
             // modifier.
-            float t = PlayerPrefs.GetFloat("dmgMod");
-            t += 0.33f;
-            PlayerPrefs.SetFloat("dmgMod", t);
+            float dmgMod = PlayerPrefs.GetFloat("dmgMod");
+            dmgMod += 0.33f;
+            PlayerPrefs.SetFloat("dmgMod", dmgMod);
             PlayerPrefs.Save();
         }
     }

@@ -63,7 +63,7 @@ public class DragAndDrop : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndD
         GameObject combatRangedEnemyObj = GameObject.FindGameObjectWithTag("RangedEnemy");
         if (combatRangedEnemyObj != null)
         {
-            CombatRangedEnemy combatRangedEnemy = combatRangedEnemyObj.GetComponent<CombatRangedEnemy>();
+            combatRangedEnemy = combatRangedEnemyObj.GetComponent<CombatRangedEnemy>();
         }
 
         // Cards are playable only while currentPlayerPosition equals playerSpawnPoint; the flag is

@@ -9,7 +9,7 @@ public class PlayerCombat : MonoBehaviour
 
     //Standard
     Rigidbody2D rb;
-    GameObject[] targetEnemys;
+    GameObject[] targetEnemies;
     GameObject targetEnemy;
     GameObject targetRangedEnemy;
     public float moveSpeed = 10f;
@@ -111,17 +111,17 @@ public class PlayerCombat : MonoBehaviour
             // While blocked, every draggable card is disabled each physics step. Clearing blocked
             // re-enables them all on the next step.
             DragAndDrop[] handCards = FindObjectsOfType<DragAndDrop>();
-            foreach (DragAndDrop handEnemy in handCards)
+            foreach (DragAndDrop handCard in handCards)
             {
-                handEnemy.enabled = false;
+                handCard.enabled = false;
             }
         }
         else
         {
             DragAndDrop[] handCards = Object.FindObjectsOfType<DragAndDrop>();
-            foreach (DragAndDrop handEnemy in handCards)
+            foreach (DragAndDrop handCard in handCards)
             {
-                handEnemy.enabled = true;
+                handCard.enabled = true;
             }
         }
         // Exact vector equality with the spawn point ends the return trip. The return lerp
@@ -172,12 +172,12 @@ public class PlayerCombat : MonoBehaviour
     public void SelectTarget()
     {
         // Melee and ranged foes are pooled so that the nearest one of either kind is picked.
-        targetEnemys = GameObject.FindGameObjectsWithTag("Enemy").Concat(GameObject.FindGameObjectsWithTag("RangedEnemy")).ToArray();
-        if (targetEnemys.Length != 0)
+        targetEnemies = GameObject.FindGameObjectsWithTag("Enemy").Concat(GameObject.FindGameObjectsWithTag("RangedEnemy")).ToArray();
+        if (targetEnemies.Length != 0)
         {
             var closestDistance = float.PositiveInfinity;
             GameObject closestEnemy = null;
-            foreach (GameObject enemy in targetEnemys)
+            foreach (GameObject enemy in targetEnemies)
             {
                 float actualDistance = Vector3.Distance(transform.position, enemy.transform.position);
                 if (actualDistance < closestDistance)
@@ -208,7 +208,7 @@ public class PlayerCombat : MonoBehaviour
         // The lerp start is currentPlayerPosition, which FixedUpdate keeps overwriting with the
         // live position. The start point therefore follows the hero while it moves, and the path
         // is not a fixed straight line.
-        IEnumerator MoveCharacter(Transform daggerTransform, float delay)
+        IEnumerator MoveCharacter(Transform playerTransform, float delay)
         {
             yield return new WaitForSeconds(delay);
             float journeyTime = 0.7f;
@@ -218,7 +218,7 @@ public class PlayerCombat : MonoBehaviour
             {
                 timeSinceStarted += Time.deltaTime;
                 percentageComplete = timeSinceStarted / journeyTime;
-                daggerTransform.position = Vector3.Lerp(currentPlayerPosition, targetPosition, percentageComplete);
+                playerTransform.position = Vector3.Lerp(currentPlayerPosition, targetPosition, percentageComplete);
                 yield return null;
             }
             //if on position to attack -> trigger attack anim
@@ -370,7 +370,7 @@ public class PlayerCombat : MonoBehaviour
         }
         // This runs even when the "PlayerHPBar" lookup failed. It then relies on the slider
         // assigned in the inspector or left by an earlier call.
-        slider.value = (float)hitPoints;
+        slider.value = hitPoints;
         // Reaching zero or less stops the per-tick UI sync and leaves the battle scene after 1.5
         // s.
         if (hitPoints <= 0)
@@ -573,7 +573,7 @@ public class PlayerCombat : MonoBehaviour
     {
         // With one foe or fewer found by the last SelectTarget, the combo ends and the hero walks
         // back. Otherwise it chains a second strike for 10 damage at the other foe.
-        if (targetEnemys.Length <= 1)
+        if (targetEnemies.Length <= 1)
         {
             hasLeftStart = true;
             MoveCharacterBack();
@@ -582,8 +582,8 @@ public class PlayerCombat : MonoBehaviour
         {
             //attack the other enemy if there is one
             hasLeftStart = true;
-            var rangedenemy = targetEnemys.First(enemy => enemy != targetEnemy);
-            targetEnemy = rangedenemy;
+            var otherEnemy = targetEnemies.First(enemy => enemy != targetEnemy);
+            targetEnemy = otherEnemy;
             targetPosition.Set(targetEnemy.transform.position.x - 1, targetEnemy.transform.position.y, 0);
             // Cleared so that MoveCharacterToMelee can trigger the second animation.
             hasAttacked = false;
