@@ -16,8 +16,8 @@ public class CameraFollow : MonoBehaviour
         Screen.orientation = ScreenOrientation.Portrait;
         // Unsubscribed in OnDestroy, so a camera of an earlier level no longer handles the event.
         SceneManager.sceneUnloaded += OnSceneUnloaded;
-        GameObject gameObject = GameObject.FindWithTag("dungeonCanvasUI");
-        gameObject.gameObject.SetActive(true);
+        GameObject dungeonCanvasUI = GameObject.FindWithTag("dungeonCanvasUI");
+        dungeonCanvasUI.SetActive(true);
     }
 
     // Update is called once per frame

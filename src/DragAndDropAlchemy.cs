@@ -13,7 +13,7 @@ public class DragAndDropAlchemy : MonoBehaviour, IBeginDragHandler, IDragHandler
     private CanvasGroup canvasGroup;
     private Transform initialParent;
     private Vector2 initialPosition;
-    private GameObject inventory;
+    private GameObject alchemyStationObject;
     public List<string> items;
     private List<string> tableSlots;
 
@@ -87,8 +87,8 @@ public class DragAndDropAlchemy : MonoBehaviour, IBeginDragHandler, IDragHandler
                             newName = text.text;
                         }
                     }
-                    inventory = GameObject.Find("AlchemyStation");
-                    AlchemyStation alchemyStation = inventory.GetComponent<AlchemyStation>();
+                    alchemyStationObject = GameObject.Find("AlchemyStation");
+                    AlchemyStation alchemyStation = alchemyStationObject.GetComponent<AlchemyStation>();
                     alchemyStation.items.Remove(newName);
                     Destroy(draggableBlock);
                 }
@@ -120,8 +120,8 @@ public class DragAndDropAlchemy : MonoBehaviour, IBeginDragHandler, IDragHandler
         }
         // The merge candidates are recomputed after every drop, including returns and trashed
         // items.
-        AlchemyStation alchemStationVar = GameObject.Find("AlchemyStation").GetComponent<AlchemyStation>();
-        alchemStationVar.GetItemsNamesToMerge();
+        AlchemyStation currentAlchemyStation = GameObject.Find("AlchemyStation").GetComponent<AlchemyStation>();
+        currentAlchemyStation.GetItemsNamesToMerge();
     }
 
     private void ResetCardPosition()

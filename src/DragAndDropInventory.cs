@@ -60,8 +60,8 @@ public class DragAndDropInventory : MonoBehaviour, IBeginDragHandler, IDragHandl
     {
         // Both are looked up by name before any check, so StatsDisplay and PlayerStats must exist
         // whenever a drag ends.
-        StatDisplayController StatsDisplayPanel = GameObject.Find("StatsDisplay").GetComponent<StatDisplayController>();
-        PlayerStats PlayerStats = GameObject.Find("PlayerStats").GetComponent<PlayerStats>();
+        StatDisplayController statsDisplay = GameObject.Find("StatsDisplay").GetComponent<StatDisplayController>();
+        PlayerStats playerStats = GameObject.Find("PlayerStats").GetComponent<PlayerStats>();
 
 
         if (eventData.pointerEnter != null)
@@ -112,8 +112,8 @@ public class DragAndDropInventory : MonoBehaviour, IBeginDragHandler, IDragHandl
                     draggableBlock.transform.SetParent(newParent, false);
                     draggableBlock.transform.localPosition = Vector3.zero;
                     // Stats are refreshed after slot and Backpack drops only, not after trashing.
-                    StatsDisplayPanel.UpdateStatsWithEquipment();
-                    PlayerStats.HandleStatEffects();
+                    statsDisplay.UpdateStatsWithEquipment();
+                    playerStats.HandleStatEffects();
 
                 }
             }

@@ -50,7 +50,7 @@ public class LoadInventory : MonoBehaviour
         
         // Index of the next equipped entry to match; slot names are 1-based, so entry 0 goes to
         // "Equipped1".
-        int currentEqList = 0;
+        int eqListIndex = 0;
         foreach (string itemName in items)
         {
             // Every catalog entry whose name matches yields a card, so duplicate names in the
@@ -62,14 +62,14 @@ public class LoadInventory : MonoBehaviour
                     GameObject lootCardSquareInstance;
                     // An item counts as equipped only when it matches the next expected equipped
                     // entry, so two copies of one item equip only as many as eqList lists.
-                    if (currentEqList < eqList.Count && eqList[currentEqList] == itemName)
+                    if (eqListIndex < eqList.Count && eqList[eqListIndex] == itemName)
                     {
-                        GameObject equipSlot = GameObject.Find("Equipped" + (currentEqList + 1).ToString());
+                        GameObject equipSlot = GameObject.Find("Equipped" + (eqListIndex + 1).ToString());
                         lootCardSquareInstance = Instantiate(lootCardSquare, equipSlot.transform);
                         // Places the card at the slot's position in addition to parenting it
                         // there.
                         lootCardSquareInstance.transform.position = equipSlot.transform.position;
-                        currentEqList += 1;
+                        eqListIndex += 1;
                         toEditIcon = lootCardSquareInstance.GetComponentsInChildren<Image>();
                         foreach (Image image in toEditIcon)
                         {

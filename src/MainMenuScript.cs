@@ -4,7 +4,7 @@ using TMPro;
 
 public class MainMenuScript : MonoBehaviour
 {
-    int astraEnergy;
+    int astralEnergy;
     public TMP_Text aeText;
     // Start is called before the first frame update
     void Start()
@@ -16,7 +16,7 @@ public class MainMenuScript : MonoBehaviour
     void Update()
     {
         // Read every frame so changes elsewhere show at once.
-        astraEnergy = PlayerPrefs.GetInt("AstralEnergy");
-        aeText.text = astraEnergy.ToString();
+        astralEnergy = PlayerPrefs.GetInt("AstralEnergy");
+        aeText.text = astralEnergy.ToString();
     }
 }

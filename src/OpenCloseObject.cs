@@ -49,9 +49,9 @@ public class OpenCloseObject : MonoBehaviour
         isOpen = false;
     }
 
-    private void CreateCard(int Index)
+    private void CreateCard(int index)
     {
-        Card currentCard = upgradeShopCardManager.upgradeCards[Index];
+        Card currentCard = upgradeShopCardManager.upgradeCards[index];
         // The card is created under this entry and then moved to the canvas; passing false keeps
         // its local layout values rather than its world position.
         GameObject card = Instantiate(cardUIPrefab, transform);
@@ -60,9 +60,9 @@ public class OpenCloseObject : MonoBehaviour
         card.transform.SetParent(canvas.transform, false);
 
         // Set the position of the card to 0,0 relative to the canvas
-        RectTransform cardrectTransform = card.GetComponent<RectTransform>();
+        RectTransform cardRectTransform = card.GetComponent<RectTransform>();
         // Centres the card on the canvas.
-        cardrectTransform.anchoredPosition = Vector2.zero;
+        cardRectTransform.anchoredPosition = Vector2.zero;
 
 
         toEditIcon = card.GetComponentsInChildren<Image>();

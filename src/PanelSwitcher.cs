@@ -13,7 +13,7 @@ public class PanelSwitcher : MonoBehaviour
     private Vector3[] panelPositions;
     private Vector3 visiblePosition;
     private Vector3 targetPositionLeft;
-    private Vector3 targetPostionRight;
+    private Vector3 targetPositionRight;
 
     private void Start()
     {
@@ -30,7 +30,7 @@ public class PanelSwitcher : MonoBehaviour
         // Store target positions for each panel
         targetPositionLeft = new Vector3(-1083f, 214f, visiblePosition.z);
         // Off-screen slide targets in local coordinates; every panel reuses the first panel's z.
-        targetPostionRight = new Vector3(1087f, 214f, visiblePosition.z);
+        targetPositionRight = new Vector3(1087f, 214f, visiblePosition.z);
 
         // Store the current position of each panel
         panelPositions = new Vector3[panels.Length];
@@ -108,7 +108,7 @@ public class PanelSwitcher : MonoBehaviour
         }
 
         // Set target position for the panel to slide in/out
-        Vector3 targetPosition = direction > 0 ? targetPositionLeft : targetPostionRight;
+        Vector3 targetPosition = direction > 0 ? targetPositionLeft : targetPositionRight;
 
         // Slide the current panel out of view
         float elapsedTime = 0f;

@@ -123,10 +123,10 @@ public class Sarcophagus : MonoBehaviour
         // falls vorhanden trigger die replace Methode im Sarco Script
         if (closestObject != null)
         {
-            SarcophagusTrigger scriptOfSarco = closestObject.GetComponent<SarcophagusTrigger>();
+            SarcophagusTrigger sarcophagusTrigger = closestObject.GetComponent<SarcophagusTrigger>();
 
             // Assumes the closest tagged object carries a SarcophagusTrigger component.
-            scriptOfSarco.replaceObject();
+            sarcophagusTrigger.replaceObject();
         }
 
     }
@@ -170,9 +170,9 @@ public class Sarcophagus : MonoBehaviour
         // Effects hang on the sprite asset names, so renaming a sprite silently drops its effect.
         if (sprite.name == "SarcoCardTemplate3_bad")
         {
-            GameObject go = GameObject.Find("PlayerStats");
-            PlayerStats hp = go.GetComponent<PlayerStats>();
-            hp.GetDamage(20);
+            GameObject playerStatsObject = GameObject.Find("PlayerStats");
+            PlayerStats playerStats = playerStatsObject.GetComponent<PlayerStats>();
+            playerStats.GetDamage(20);
         }
         else if (sprite.name == "SarcoCardTemplate3_good")
         {

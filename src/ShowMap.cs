@@ -13,9 +13,9 @@ public class ShowMap : MonoBehaviour
         // mache Map unsichtbar bei Start
         panel.SetActive(false);
         // Setze den Wert der Referenz des Buttons auf die Komponente Button im GameObejekt auf dem dieses Skript getaggt ist
-        Button Button = GetComponent<Button>();
+        Button button = GetComponent<Button>();
         // Weise der onClick() Funktion der EventUnity-Componente des Buttons die Methode OnClick hinzu  
-        Button.onClick.AddListener(OnClick);
+        button.onClick.AddListener(OnClick);
 
     }
     public void OnClick(){
@@ -28,8 +28,8 @@ public class ShowMap : MonoBehaviour
             // setze Flag auf true so,s einmal aufzubauen
             hasBeenClicked = true;
             // hole unterliegendes Objekt für Bau und Anzeige der Map und setze Karte auf aufzudecken und setze Map
-            GameObject mapScript = GameObject.Find("DungeonMapUI");
-            DungeonMapUI map = mapScript.GetComponent<DungeonMapUI>();
+            GameObject mapObject = GameObject.Find("DungeonMapUI");
+            DungeonMapUI map = mapObject.GetComponent<DungeonMapUI>();
             // erstelle Karte
             map.CreateDungeonMap();
         }

@@ -37,7 +37,7 @@ public class TilemapVisualizer : MonoBehaviour
             (WallTypesHelper.wallTop, wallTop),
             (WallTypesHelper.wallSideLeft, wallSideLeft),
             (WallTypesHelper.wallSideRight, wallSideRight),
-            (WallTypesHelper.wallBottm, wallBottom),
+            (WallTypesHelper.wallBottom, wallBottom),
             (WallTypesHelper.wallFull, wallFull)
         });
     }
@@ -55,7 +55,7 @@ public class TilemapVisualizer : MonoBehaviour
             (WallTypesHelper.wallDiagonalCornerUpLeft, wallDiagonalCornerUpLeft),
             (WallTypesHelper.wallDiagonalCornerUpRight, wallDiagonalCornerUpRight),
             (WallTypesHelper.wallFullEightDirections, wallFull),
-            (WallTypesHelper.wallBottmEightDirections, wallBottom),
+            (WallTypesHelper.wallBottomEightDirections, wallBottom),
             (WallTypesHelper.wallLeftEightDirections, wallSideLeft),
             (WallTypesHelper.wallRightEightDirections, wallSideRight),
             (WallTypesHelper.wallTopEightDirections, wallTop)

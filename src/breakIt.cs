@@ -37,8 +37,8 @@ public class breakIt : MonoBehaviour
         }
         else if (itemDrop <= 0.3f)
         {
-            GameObject healthPotion = Instantiate(goldPrefab, this.transform.position, Quaternion.identity);
-            healthPotion.transform.localScale = newScale;
+            GameObject gold = Instantiate(goldPrefab, this.transform.position, Quaternion.identity);
+            gold.transform.localScale = newScale;
         }
         else if (itemDrop <= 0.6f)
         {
