@@ -293,16 +293,12 @@ public class AlchemyStation : MonoBehaviour
             Destroy(child.gameObject);
         }
 
-        Vector3 spawnPosition = new Vector3(effectSpawnLocation.transform.position.x, effectSpawnLocation.transform.position.y, effectSpawnLocation.transform.position.z);
-        // Unused offset position; only the two side positions below are spawned.
-        Vector3 spawnPositionZ = new Vector3(effectSpawnLocation.transform.position.x, effectSpawnLocation.transform.position.y + 9, effectSpawnLocation.transform.position.z);
         Vector3 spawnpositionA = new Vector3(effectSpawnLocation.transform.position.x - 11f, effectSpawnLocation.transform.position.y - 4, effectSpawnLocation.transform.position.z);
         Vector3 spawnpositionB = new Vector3(effectSpawnLocation.transform.position.x + 11f, effectSpawnLocation.transform.position.y - 4, effectSpawnLocation.transform.position.z);
 
         effectA = Instantiate(mergeEffekt, spawnpositionA, Quaternion.identity);
         effectB = Instantiate(mergeEffekt, spawnpositionB, Quaternion.identity);
 
-        ShopItem itemAux = new ShopItem();
         bool foundItem = false;
 
         // find level 3 item of type A
@@ -311,8 +307,7 @@ public class AlchemyStation : MonoBehaviour
             // foundItem keeps the merge to the first option with this name even if several match.
             if (item.itemName == itemA && !foundItem)
             {
-                itemAux = null;
-                itemAux = item.upgradeTarget;
+                ShopItem upgradedItem = item.upgradeTarget;
 
                 Debug.Log("Instanziert");
                 newInventoryItem = Instantiate(lootCardSquare, effectSpawnLocation.transform);
@@ -322,7 +317,7 @@ public class AlchemyStation : MonoBehaviour
                 {
                     if (image.name == "Icon")
                     {
-                        image.sprite = itemAux.image;
+                        image.sprite = upgradedItem.image;
                         image.SetNativeSize();
 
                         // Pixelgrößen des Sprites
@@ -367,19 +362,19 @@ public class AlchemyStation : MonoBehaviour
                 {
                     if (textObject.name == "Description")
                     {
-                        textObject.text = itemAux.description;
+                        textObject.text = upgradedItem.description;
                     }
                     if (textObject.name == "Title")
                     {
-                        textObject.text = itemAux.itemName;
+                        textObject.text = upgradedItem.itemName;
                     }
                     if (textObject.name == "Value")
                     {
-                        textObject.text = itemAux.sellValue.ToString();
+                        textObject.text = upgradedItem.sellValue.ToString();
                     }
                     if (textObject.name == "Level")
                     {
-                        textObject.text = itemAux.level.ToString();
+                        textObject.text = upgradedItem.level.ToString();
                     }
 
                 }
@@ -390,7 +385,7 @@ public class AlchemyStation : MonoBehaviour
                 items.Remove(itemA);
                 items.Remove(itemB);
                 items.Remove(itemC);
-                items.Add(itemAux.itemName);
+                items.Add(upgradedItem.itemName);
 
 
 

@@ -38,8 +38,7 @@ public class LoadInventory : MonoBehaviour
         items = new List<string>();
         eqList = new List<string>();
         string jsonData = SaveItems.Load();
-        Inventory inventory = JsonUtility.
-        FromJson<Inventory>(jsonData);
+        Inventory inventory = JsonUtility.FromJson<Inventory>(jsonData);
         if (inventory != null)
         {
             items = inventory.items;
@@ -193,8 +192,7 @@ public class LoadInventory : MonoBehaviour
             }
         }
         // Stats are refreshed after the cards exist so the display reflects equipped items.
-        StatDisplayController statDisplayController;
-        statDisplayController = GameObject.Find("StatsDisplay").GetComponent<StatDisplayController>();
+        StatDisplayController statDisplayController = GameObject.Find("StatsDisplay").GetComponent<StatDisplayController>();
         statDisplayController.UpdateStatsWithEquipment();
     }
 

@@ -49,10 +49,9 @@ public class OpenCloseInventoryItem : MonoBehaviour
 
 
         
-            GameObject parentObject = gameObject;
             // A loot option matches when its itemName equals the text of this item's child named
             // "Title".
-            toEditText = parentObject.GetComponentsInChildren<TextMeshProUGUI>();
+            toEditText = GetComponentsInChildren<TextMeshProUGUI>();
             foreach(TextMeshProUGUI item in toEditText){
                 string itemName = "";
                 if(item.name == "Title"){

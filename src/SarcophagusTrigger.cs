@@ -50,19 +50,18 @@ public class SarcophagusTrigger : MonoBehaviour
     {
 
         // replaceObject soll gerufen werden nachdem in Sarkopharg Script Bild gewählt wurde, soll Kinder erstellen, die in Struktur (Script mit Methode Achten) eingepasst werden müssen
-        GameObject originalObject = gameObject;
         // The replacement takes the original's position, rotation, parent and scale, then the
         // original is destroyed.
-        GameObject newObject = Instantiate(replacementPrefab, originalObject.transform.position, originalObject.transform.rotation);
+        GameObject newObject = Instantiate(replacementPrefab, transform.position, transform.rotation);
 
         // Set the parent of the original object if it has one
-        newObject.transform.SetParent(originalObject.transform.parent);
+        newObject.transform.SetParent(transform.parent);
 
         // Optionally, set the same scale as the original object
-        newObject.transform.localScale = originalObject.transform.localScale;
+        newObject.transform.localScale = transform.localScale;
 
         // Destroy the original object
-        Destroy(originalObject);
+        Destroy(gameObject);
 
     }
 }

@@ -29,7 +29,7 @@ public class ShopManager : MonoBehaviour
 
         // Gold
         gold = PlayerPrefs.GetInt("Gold");
-        goldText.text = "your gold: " + gold.ToString(); ;
+        goldText.text = "your gold: " + gold.ToString();
     }
 
     // leave button kommt nur im Loot Screen vor

@@ -12,12 +12,11 @@ public class breakIt : MonoBehaviour
     /// </summary>
     public void replaceWithBroken()
     {
-        GameObject currentObject = this.gameObject;
-        GameObject brokenObjects = Instantiate(brokenPreFab, currentObject.transform.position, currentObject.transform.rotation);
-        brokenObjects.transform.SetParent(currentObject.transform.parent);
-        brokenObjects.transform.localScale = currentObject.transform.localScale;
+        GameObject brokenObjects = Instantiate(brokenPreFab, transform.position, transform.rotation);
+        brokenObjects.transform.SetParent(transform.parent);
+        brokenObjects.transform.localScale = transform.localScale;
         // Destroy takes effect at frame end, so SpawnLoot can still read this transform.
-        Destroy(currentObject);
+        Destroy(gameObject);
 
 
         SpawnLoot();
