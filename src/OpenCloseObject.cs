@@ -73,7 +73,7 @@ public class OpenCloseObject : MonoBehaviour
                 image.sprite = currentCard.Icon;
                 image.SetNativeSize();
 
-                // Calculate image r to work with maxImageWidth/Hight, no scale past n/H/W
+                // The native size, to be fitted within maxImageWidth and maxImageHeight
                 float imageWidth = image.rectTransform.rect.width;
                 float imageHeight = image.rectTransform.rect.height;
                 // Aspect is width over height, e.g. 800x400 gives 2.0.
@@ -99,7 +99,7 @@ public class OpenCloseObject : MonoBehaviour
                         imageWidth = imageHeight*imageAspect;
                     }
 
-                    // Change width and height to match new read
+                    // Apply the fitted width and height
                     image.rectTransform.sizeDelta = new Vector2(imageWidth, imageHeight);
                 }
             }

@@ -11,16 +11,16 @@ public class ShopUpgradeCardController : MonoBehaviour
     public UpgradeShopCardManager shopManager;
     public GameObject shopPanel;
     private TextMeshProUGUI[] toEditText;
-    /// <summary>
-    /// count and unlockedCards are fields, so a card without a save entry keeps the previous card's
-    /// values.
-    /// </summary>
     private Image[] toEditIcon;
     // maximale Größe der Icons in den Karten
     public float maxImageWidth = 145f;
     public float maxImageHeight = 145f;
 
     // Zeit für Auswertung der Kartenmenge
+    /// <summary>
+    /// count and unlockedCards are fields, so a card without a save entry keeps the previous card's
+    /// values.
+    /// </summary>
     private int count;
     private List<string> unlockedCards;
 
